@@ -150,8 +150,7 @@ namespace rfidtype2
                             catch (Exception ex)
                             {
                                 ProjectData.SetProjectError(ex);
-                                Exception ex2 = ex;
-                                Debug.Print(ex2.ToString());
+                                Debug.Print(ex.ToString());
                                 ProjectData.ClearProjectError();
                             }
                         }
@@ -159,11 +158,10 @@ namespace rfidtype2
 
                     }
                 }
-                catch (Exception ex3)
+                catch (Exception ex)
                 {
-                    ProjectData.SetProjectError(ex3);
-                    Exception ex4 = ex3;
-                    Debug.Print(ex4.ToString());
+                    ProjectData.SetProjectError(ex);
+                    Debug.Print(ex.ToString());
                     ProjectData.ClearProjectError();
                 }
 
